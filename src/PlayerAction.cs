@@ -60,6 +60,8 @@ public class PlayerAction : MonoBehaviour {
     public GameObject power;
     public GameObject glow;
     public GameObject fire;
+    public GameObject bullet;
+    public GameObject bomb;
     public int hitTotal = 6;
     [SerializeField]
     public bool isFloor = false;
@@ -1069,11 +1071,14 @@ public class PlayerAction : MonoBehaviour {
                                         }
                                     }
                                     StartCoroutine(PlayAnimationAsync("smallgun"));
+                                    InstanceShot(bullet, 15f, 0f);
                                 }
                                 else
                                 {
                                     StartCoroutine(PlayAnimationAsync("bomb"));
+                                    InstanceShot(bomb, 5f, 4f);
                                 }
+                                ButtonAction.listWeaponEnergy[ButtonAction.weaponIndex] -= 1;
 
                             }
                            
@@ -1318,6 +1323,18 @@ public class PlayerAction : MonoBehaviour {
 
         // Velocity is per second, so it is scaled by frame time before moving.
         _controller.move(_velocity * Time.deltaTime);
+    }
+    /// <summary>
+    /// Sends a bullet or a bomb from the player the way it faces; the bomb flies in an arc.
+    /// </summary>
+    void InstanceShot(GameObject shot, float speedX, float speedY)
+    {
+        var clone = (GameObject)Instantiate(shot, transform.position, Quaternion.identity);
+        if (transform.localScale.x < 0f)
+        {
+            speedX = -speedX;
+        }
+        clone.GetComponent<Rigidbody2D>().velocity = new Vector2(speedX, speedY);
     }
     private IEnumerator startThunderSound(AudioClip thunderSound)
     {
