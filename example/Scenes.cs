@@ -41,6 +41,7 @@ public static class Scenes
         weapon.hitRateLight = 4;
         weapon.bloodSword = Effect("BloodSword");
         var powerOut = Obj("PowerOut", 0.5f, 0, player);
+        powerOut.transform.localScale = new Vector3(3, 1, 1);
         powerOut.AddComponent<LineRenderer>();
         powerOut.AddComponent<AudioSource>();
         powerOut.AddComponent<LineScript>();
