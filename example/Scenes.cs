@@ -203,7 +203,7 @@ public static class Scenes
         Lengths(o, "bossstand", 1, "bosswalk", 1.5f, "bossplash", 0.6f, "bossfire", 1);
         var boss = o.AddComponent<BossScript>();
         boss.player = player;
-        boss.hitRate = 2;
+        boss.hitRate = 6;
         boss.hitLight1 = Effect("HitLight1");
         boss.bloodHight = Effect("BloodHight");
         boss.exploseBoss = Effect("Explosion");
