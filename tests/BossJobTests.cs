@@ -76,7 +76,7 @@ public class BossJobTests
 
 public class RewardJobTests
 {
-    static Game BeatTheBoss()
+    internal static Game BeatTheBoss()
     {
         var game = Start();
         ButtonAction.enemyTotal = 20;
@@ -116,6 +116,26 @@ public class RewardJobTests
         Assert.Equal(500, Action.CurrenBlood);
         Assert.Equal(300, ButtonAction.goldTotal);
         Assert.Equal(25, ButtonAction.listWeaponEnergy[1]);
+    }
+}
+
+public class RewardRuleTests
+{
+    [Fact]
+    public void RewardOneHealsNoHigherThanTheMaximumAndTheBossWaitsForFiftyKills()
+    {
+        var game = RewardJobTests.BeatTheBoss();
+        Action.CurrenBlood = 970;
+        game.Run("Reward1");
+        game.Run("wait 1");
+        Assert.Equal(1000, Action.CurrenBlood);
+        ButtonAction.enemyTotal = 49;
+        game.Run("wait 2");
+        Assert.Null(GameObject.Find("Boss(Clone)"));
+        ButtonAction.enemyTotal = 50;
+        game.Run("wait 2");
+        Assert.Equal(0, PlayerPrefs.GetInt("GetReward"));
+        Assert.NotNull(GameObject.Find("Boss(Clone)"));
     }
 }
 
