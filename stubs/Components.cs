@@ -121,11 +121,8 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip lastPlayed;
-
         public void PlayOneShot(AudioClip clip)
         {
-            lastPlayed = clip;
         }
 
         public void Play()
@@ -210,8 +207,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Vector2 normal;
-        public Vector2 point;
-        public Collider2D collider;
     }
 
     public struct Ray

@@ -99,10 +99,6 @@ namespace UnityEngine
         internal List<Component> components = new List<Component>();
         public Transform transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -251,11 +247,6 @@ namespace UnityEngine
         {
             get { return gameObject.name; }
             set { gameObject.name = value; }
-        }
-
-        public string tag
-        {
-            get { return gameObject.tag; }
         }
 
         public T GetComponent<T>() where T : class

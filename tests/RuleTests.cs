@@ -51,10 +51,7 @@ public class RuleTests
     public void WeaponEnergyStopsAtZeroAndAnEmptyWeaponDoesNotSwing()
     {
         var game = Start();
-        MeetEnemy(game);
-        game.Run("Left 2");
-        game.Run("wait 5");
-        game.Run("Weapon");
+        WeaponJobTests.FaceEnemyWith(game, 1);
         ButtonAction.listWeaponEnergy[1] = 3;
         game.Run("Punch 3");
         Assert.Equal(0, ButtonAction.listWeaponEnergy[1]);

@@ -13,6 +13,16 @@ public class WeaponJobTests
         }
     }
 
+    // Meets the first enemy, turns to face it and takes the weapon in the slot.
+    internal static EnemyControl FaceEnemyWith(Game game, int slot)
+    {
+        var enemy = MeetEnemy(game);
+        game.Run("Left 2");
+        game.Run("wait 5");
+        Select(game, slot);
+        return enemy;
+    }
+
     [Fact]
     public void TheHudShowsHealthManaGoldAndWeaponEnergy()
     {
@@ -29,7 +39,7 @@ public class WeaponJobTests
         Assert.Equal("25 %", energy.text);
         Select(game, 6);
         Assert.Equal("5", energy.text);
-        var enemy = MeetEnemy(game);
+        MeetEnemy(game);
         Action.CurrenManaPower = 0;
         game.Run("wait 30");
         float manaX = X("manaPower");
@@ -49,10 +59,7 @@ public class WeaponJobTests
     public void ASwordHurtsTheEnemyItTouchesAndDrainsItsSlot()
     {
         var game = Start();
-        var enemy = MeetEnemy(game);
-        game.Run("Left 2");
-        game.Run("wait 5");
-        Select(game, 1);
+        var enemy = FaceEnemyWith(game, 1);
         int health = enemy.currentHealth;
         game.Run("Punch 3");
         Assert.Equal("sword1", State(Player));
@@ -65,10 +72,7 @@ public class WeaponJobTests
     public void AGunShotFloorsTheEnemyAndLeavesAtTheCameraEdge()
     {
         var game = Start();
-        var enemy = MeetEnemy(game);
-        game.Run("Left 2");
-        game.Run("wait 5");
-        Select(game, 7);
+        var enemy = FaceEnemyWith(game, 7);
         int health = enemy.currentHealth;
         game.Run("Punch 1");
         Assert.Equal("smallgun", State(Player));
@@ -91,10 +95,7 @@ public class WeaponJobTests
     public void ABombExplodesOnTheGroundFlooringEnemiesAndHurtingThePlayerInIt()
     {
         var game = Start();
-        var enemy = MeetEnemy(game);
-        game.Run("Left 2");
-        game.Run("wait 5");
-        Select(game, 12);
+        FaceEnemyWith(game, 12);
         game.Run("Punch 1");
         Assert.Equal("bomb", State(Player));
         Assert.Equal(0, ButtonAction.listWeaponEnergy[12]);
