@@ -39,16 +39,6 @@ public class ButtonAction : MonoBehaviour
         {
             PlayerAction.isHoldKick = false;
         }
-        // The roll kick reads the L key only while isJumb is set, so the key holds it like the
-        // Jump button.
-        if (Input.GetKeyDown(KeyCode.L))
-        {
-            PlayerAction.isJumb = true;
-        }
-        else if (Input.GetKeyUp(KeyCode.L))
-        {
-            PlayerAction.isJumb = false;
-        }
     }
 
     public void LeftDown()
@@ -140,7 +130,8 @@ public class ButtonAction : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the boss challenge: the first accepted challenge loads arena 1, the second arena 2.
+    /// Takes the boss challenge: it loads the arena of this offer's number, counting ignored
+    /// offers too, so offer 1 leads to arena 1 and offer 2 to arena 2.
     /// </summary>
     public void Accept()
     {

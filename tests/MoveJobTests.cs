@@ -83,9 +83,5 @@ public class MoveJobTests
         game.Run("Jump 5");
         Assert.Equal("rolekick", State(Player));
         Assert.True(Player.transform.position.y > y + 0.2f);
-        game.Run("wait 60");
-        game.Run("key D 20");
-        game.Run("key L 5");
-        Assert.Equal("rolekick", State(Player));
     }
 }
