@@ -61,7 +61,8 @@ public class CharacterController2D : MonoBehaviour
             }
         }
         transform.position += new Vector3(dx, dy, 0);
-        velocity = new Vector3(dx, dy, 0) * (1f / Time.deltaTime);
+        // Standing on a top is not motion: the lift onto it gives no upward speed.
+        velocity = new Vector3(dx, isGrounded ? 0 : dy, 0) * (1f / Time.deltaTime);
     }
 
     void Collided(Vector2 normal)

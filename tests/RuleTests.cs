@@ -74,6 +74,8 @@ public class RuleTests
             game.Run("Right 160");
             var wave = Enemies();
             Assert.InRange(wave.Length, 1, most);
+            game.Run("wait 10");
+            Assert.All(wave, e => Assert.True(e.GetComponent<CharacterController2D>().isGrounded));
             return wave.Select(e => e.transform.localScale.x);
         }).ToList();
         Assert.All(seen, scale => Assert.True(scale == strong || scale == plain));
