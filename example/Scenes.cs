@@ -26,6 +26,8 @@ public static class Scenes
         buttons.rewardPanel = Obj("RewardPanel", 0, 0, buttons.gameObject);
         buttons.backScreen = Obj("BackScreen", 0, 0, buttons.gameObject);
         buttons.backScreen.AddComponent<BackScreen>();
+        buttons.challengePanel.SetActive(false);
+        buttons.rewardPanel.SetActive(false);
         buttons.backScreen.SetActive(false);
         foreach (string name in Game.buttonNames)
         {
@@ -81,7 +83,7 @@ public static class Scenes
         Engine.MakePrefab(action.boss);
         if (level == 0)
         {
-            Box(Obj("MinBoundCamera", -10.25f, 1), 7.5f, 20, true);
+            Box(Obj("MinBoundCamera", -12, 1), 11, 20, true);
             for (int i = 1; i <= 9; i++)
             {
                 Box(Obj("MinBound0" + i, i == 1 ? 0 : 15 * i - 20, 1), 0.5f, 20, true);

@@ -29,6 +29,11 @@ public class MoveJobTests
         Assert.Equal(15f, LineScript.distance);
         game.Run("wait 40");
         Assert.Equal("Idle", State(Player));
+        float wall = X("minBound");
+        game.Run("Left 300");
+        Assert.Equal(wall + 1, X("Player"), 3);
+        Assert.Equal(cameraX, X("Main Camera"), 3);
+        Assert.Equal(wall, X("minBound"), 3);
     }
 
     [Fact]
