@@ -92,6 +92,7 @@ public static class Scenes
         }
         else
         {
+            Box(Obj("maxBound", 20.5f, 0), 1, 20, false);
             Boss("Boss", 5, 1, player);
         }
     }
@@ -213,7 +214,7 @@ public static class Scenes
         boss.thunderSky2 = Effect("Sky2");
         boss.thunderSky3 = Effect("Sky3");
         boss.bossFireOb = Effect("BossFire");
-        Box(boss.bossFireOb, 1, 1, true);
+        Box(boss.bossFireOb, 2, 4, true);
         boss.firePlashOb = Effect("FirePlash");
         boss.firePlashOb.AddComponent<FirePlash>();
         boss.firePlashOb.AddComponent<Rigidbody2D>().gravityScale = 0;

@@ -47,9 +47,12 @@ public class BossJobTests
         var boss = GameObject.Find("Boss").GetComponent<BossScript>();
         var states = new HashSet<string>();
         var spawned = new HashSet<string>();
+        bool fireHurts = false;
         for (int i = 0; i < 1800; i++)
         {
+            int health = Action.CurrenBlood;
             game.Run("wait 1");
+            fireHurts |= health - Action.CurrenBlood == 30 && Count("BossFire(Clone)") > 0;
             states.Add(State(boss.gameObject));
             foreach (GameObject o in Engine.objects)
             {
@@ -58,7 +61,7 @@ public class BossJobTests
         }
         Assert.Superset(new HashSet<string> { "bosswalk", "bosshidden", "bossplash" }, states);
         Assert.True(spawned.Contains("FirePlash(Clone)") || spawned.Contains("IceRockBoss(Clone)"));
-        Assert.True(Action.CurrenBlood < 1000);
+        Assert.True(fireHurts);
         float barX = X("BossHP");
         boss.currentHealth = 3;
         for (int i = 0; i < 20 && boss.currentHealth > 0; i++)
