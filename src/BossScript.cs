@@ -56,8 +56,8 @@ public class BossScript : MonoBehaviour
 	public GameObject hitLight1;
 
     /// <summary>
-    /// Setting this redraws the health bar and starts the death coroutine when health is 0 or
-    /// below; each hit at or below 0 starts another BossDie.
+    /// Setting this redraws the health bar and starts the death coroutine once, when health first
+    /// drops to 0 or below.
     /// </summary>
     public float CurrentBossBlood
     {
@@ -69,7 +69,7 @@ public class BossScript : MonoBehaviour
         {
             currentHealth = value;
 			ShowHPBar ();
-			if(currentHealth <= 0)
+			if(currentHealth <= 0 && !isDestroy)
             {
                 StartCoroutine(BossDie());
             }

@@ -241,6 +241,7 @@ public class EnemyControl : MonoBehaviour
 						} else if (stateInfo.IsName ("kick1") || stateInfo.IsName ("kick3") || stateInfo.IsName ("kick4")
 								|| stateInfo.IsName ("hit2") || stateInfo.IsName ("hit3")
 								|| stateInfo.IsName ("hit4") || stateInfo.IsName ("hit5")
+								|| stateInfo.IsName ("sword1") || stateInfo.IsName ("sword2") || stateInfo.IsName ("sword3")
 								) {
 								if (stateInfo.IsName ("kick1")) {
 										GetComponent<AudioSource> ().PlayOneShot (hit1);
@@ -338,8 +339,8 @@ public class EnemyControl : MonoBehaviour
 				// Starts from the controller's resolved velocity so landing and wall contacts zero
 				// out what they should before damping is applied.
 				_velocity = _controller.velocity;
-				// isDestroy is set and then cleared within EnemyDie, so this early exit only
-				// applies while that call is in progress.
+				// isDestroy is set by EnemyDie, so a dying enemy neither moves nor reacts until it
+				// is destroyed.
 				if (isDestroy) {
 						normalizedHorizontalSpeed = 0;
 						return;			
@@ -439,7 +440,9 @@ public class EnemyControl : MonoBehaviour
 						}						
 						// Gives a small upward hop: sqrt(0.1 * 25) is about 1.58 units per second
 						// with the default gravity.
-						_velocity.y = Mathf.Sqrt (0.1f * -gravity);
+						if (!stateInfo.IsName ("Floor")) {
+								_velocity.y = Mathf.Sqrt (0.1f * -gravity);
+						}
 						StartCoroutine (PlayHit ("Floor", 3));
 						//GUN-DAMAGE
 
@@ -587,7 +590,6 @@ public class EnemyControl : MonoBehaviour
 				StopAllCoroutines ();
 				_animator.Play (Animator.StringToHash ("PlayerDie"));
 				Destroy (gameObject, 1.65f);
-				isDestroy = false;
 				InstanceBloody ();
 				InstanceGold ();
 		}

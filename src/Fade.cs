@@ -21,10 +21,11 @@ public class Fade : MonoBehaviour
 		private int fadeDir = -1;        
 
 		void OnGUI () {    
-				// Changed inside OnGUI, which can run several times a frame, so the real fade
-				// speed depends on how many GUI events occur.
-				alpha += fadeDir * fadeSpeed * Time.deltaTime;    
-				alpha = Mathf.Clamp01(alpha);    
+				// OnGUI can run several times a frame, so alpha moves only on the repaint event.
+				if (Event.current.type == EventType.Repaint) {
+						alpha += fadeDir * fadeSpeed * Time.deltaTime;    
+						alpha = Mathf.Clamp01(alpha);    
+				}
 
 				GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);  
 				// A low depth draws this overlay on top of other OnGUI content.

@@ -47,7 +47,10 @@ public class LineScript : MonoBehaviour {
         if(PlayerAction.showLine)
         {
             //播放穿越攻擊的音效
-            this.GetComponent<AudioSource>().Play();
+            if(!line.enabled)
+            {
+                this.GetComponent<AudioSource>().Play();
+            }
 
             //顯示線條
             line.enabled = true;
@@ -92,11 +95,10 @@ public class LineScript : MonoBehaviour {
             destination = new Vector3(origin.x+distance,origin.y,origin.z);
             line.SetPosition(0,origin);//設定線條生成的起點座標
             dist =  Vector3.Distance(origin, destination);//計算起點與終點之間的距離             
-            // GetComponent returns just one box, so each hidden frame removes one. All 12 take 12
-            // frames to clear.
-            if(this.GetComponent<BoxCollider2D>()!=null)
+            // Every box goes on the first hidden frame.
+            foreach(BoxCollider2D box in this.GetComponents<BoxCollider2D>())
             {
-                 Destroy(this.GetComponent<BoxCollider2D>());//刪除
+                 Destroy(box);//刪除
             }
             // Reset after the boxes are removed so the next attack adds a fresh set of 12.
             count=0;

@@ -800,10 +800,10 @@ public class PlayerAction : MonoBehaviour {
                     // second-finger action.
                     if(fingerId == 1)
                     {
-                        if(countId >= 40)
+                        // A pointer over UI that is not selected leaves currentSelectedGameObject
+                        // null and does nothing.
+                        if(countId >= 40 && UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject != null)
                         {
-                            // currentSelectedGameObject can be null when the pointer is over UI
-                            // that is not selected.
                             if (UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name == "Kick")
                             {
                                 isFlyKick = true;
@@ -837,7 +837,7 @@ public class PlayerAction : MonoBehaviour {
                     }
                    
                 }
-                if (touch.phase == TouchPhase.Moved)
+                if (touch.phase == TouchPhase.Moved && UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject != null)
                 {
                     if (UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name == "Right")
                     {
@@ -1270,16 +1270,16 @@ public class PlayerAction : MonoBehaviour {
                 if (stateInfo.IsName("power"))
                 {
                     // The power burst fires when normalizedTime lands in a 1% window; countPower
-                    // keeps it to one spawn per use, while the sound can play on several frames.
+                    // keeps it and its sound to one per use.
                     if (stateInfo.normalizedTime >= 0.2f && stateInfo.normalizedTime < 0.21f)
                     {
                         countPower++;
                         if (countPower == 1)
                         {
                             InstancePower(transform.localPosition);
+                            GetComponent<AudioSource>().PlayOneShot(powerSound);
                         }
                         showLine = true;
-                        GetComponent<AudioSource>().PlayOneShot(powerSound);
                     }
                     else if (stateInfo.normalizedTime > 0.8f)
                     {
@@ -1289,9 +1289,9 @@ public class PlayerAction : MonoBehaviour {
                 else if (stateInfo.IsName("thunder"))
                 {
                     countPower++;
-                    GetComponent<AudioSource>().PlayOneShot(thunderSound2);
                     if (countPower == 1)
                     {
+                        GetComponent<AudioSource>().PlayOneShot(thunderSound2);
                         InstanceThunder(transform.position);
                     }
                 }
@@ -1312,7 +1312,7 @@ public class PlayerAction : MonoBehaviour {
         _velocity.x = Mathf.Lerp(_velocity.x, normalizedHorizontalSpeed * runSpeed, Time.deltaTime * smoothedMovementFactor);
 
         // During the fire kick gravity is replaced by a fixed upward speed of 1.
-        if (stateInfo.IsName("FireKick") || isFireKick)
+        if (stateInfo.IsName("FireKick"))
         {
             _velocity.y = 1;
         }

@@ -148,6 +148,17 @@ namespace UnityEngine
         }
     }
 
+    public enum EventType
+    {
+        Layout, Repaint
+    }
+
+    public class Event
+    {
+        public static Event current;
+        public EventType type;
+    }
+
     public struct Box
     {
         public float minX, maxX, minY, maxY;

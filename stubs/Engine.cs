@@ -111,7 +111,7 @@ namespace UnityEngine
         }
 
         // One frame: Start, FixedUpdate, bodies, triggers, Update, coroutines, animators,
-        // LateUpdate, OnGUI, then due destroys and a requested scene load.
+        // LateUpdate, OnGUI for each GUI event, then due destroys and a requested scene load.
         public static void Step()
         {
             List<MonoBehaviour> fresh;
@@ -145,7 +145,12 @@ namespace UnityEngine
                 a.Advance(frameTime);
             }
             Broadcast("LateUpdate");
-            Broadcast("OnGUI");
+            // OnGUI runs once for each GUI event of the frame: layout, then repaint.
+            foreach (EventType type in new[] { EventType.Layout, EventType.Repaint })
+            {
+                Event.current = new Event { type = type };
+                Broadcast("OnGUI");
+            }
             foreach (var due in pendingDestroy.Where(p => p.Value <= Time.time + 1e-4f).ToList())
             {
                 pendingDestroy.Remove(due.Key);

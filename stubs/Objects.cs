@@ -259,6 +259,11 @@ namespace UnityEngine
             return gameObject.GetComponentInChildren<T>();
         }
 
+        public T[] GetComponents<T>() where T : class
+        {
+            return gameObject.components.Where(c => !c.destroyed).OfType<T>().ToArray();
+        }
+
         internal virtual void AfterCopy(Dictionary<Object, Object> map)
         {
         }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using static TestGame;
 
@@ -34,6 +35,10 @@ public class MoveJobTests
         Assert.Equal(wall + 1, X("Player"), 3);
         Assert.Equal(cameraX, X("Main Camera"), 3);
         Assert.Equal(wall, X("minBound"), 3);
+        EventSystem.current.currentSelectedGameObject = null;
+        Input.touches = new[] { new Touch { fingerId = 0, phase = TouchPhase.Moved } };
+        game.Run("key D 1");
+        Assert.True(X("Player") > wall + 1);
     }
 
     [Fact]
@@ -88,5 +93,13 @@ public class MoveJobTests
         game.Run("Jump 5");
         Assert.Equal("rolekick", State(Player));
         Assert.True(Player.transform.position.y > y + 0.2f);
+        game.Run("wait 60");
+        EventSystem.current.pointersOverUI.UnionWith(new[] { 0, 1 });
+        EventSystem.current.currentSelectedGameObject = null;
+        Input.touches = new[] { new Touch { fingerId = 0 }, new Touch { fingerId = 1 } };
+        game.Run("key D 40");
+        x = X("Player");
+        game.Run("key D 10");
+        Assert.True(X("Player") > x);
     }
 }

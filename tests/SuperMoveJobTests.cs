@@ -21,6 +21,11 @@ public class SuperMoveJobTests
         Assert.Equal(1, Count("PowerBeam(Clone)"));
         Assert.True(GameObject.Find("PowerOut").GetComponent<LineRenderer>().enabled);
         Assert.NotNull(GameObject.Find("PowerOut").GetComponent<BoxCollider2D>());
+        PlayerAction.showLine = false;
+        game.Run("wait 3");
+        PlayerAction.showLine = true;
+        game.Run("wait 20");
+        Assert.Equal(12, GameObject.Find("PowerOut").transform.GetComponents<BoxCollider2D>().Length);
         game.Run("wait 120");
         Assert.True(enemy.currentHealth <= 0);
         Assert.Equal(1, ButtonAction.enemyTotal);
@@ -65,5 +70,7 @@ public class SuperMoveJobTests
         game.Run("wait 400");
         Assert.Equal(0, Count("Fire(Clone)"));
         Assert.Equal(1, ButtonAction.enemyTotal);
+        game.Run("FireKick 60");
+        Assert.Equal(y, Player.transform.position.y, 2);
     }
 }

@@ -41,6 +41,18 @@ public class WaveJobTests
     }
 
     [Fact]
+    public void ASwordSwingHurtsThePlayerWithTheBladeAndTheBody()
+    {
+        var game = Start();
+        var enemy = MeetEnemy(game);
+        game.Run("wait 30");
+        int health = Action.CurrenBlood;
+        enemy.GetComponent<Animator>().Play(Animator.StringToHash("sword1"));
+        game.Run("wait 1");
+        Assert.Equal(health - enemy.sword.GetComponent<WeaponEnemyAction>().damageWeapon - enemy.damageHead, Action.CurrenBlood);
+    }
+
+    [Fact]
     public void ABeatenEnemyDiesAndDropsGold()
     {
         var game = Start();
@@ -61,6 +73,11 @@ public class WaveJobTests
         Assert.Equal(1, Count("FairyDust(Clone)"));
         game.Run("wait 1");
         Assert.Equal(enemy.goldCount + " $", GameObject.Find("GoldText").GetComponent<UnityEngine.UI.Text>().text);
+        int health = enemy.currentHealth;
+        game.Run("Punch 3");
+        game.Run("wait 10");
+        Assert.Equal("PlayerDie", State(enemy.gameObject));
+        Assert.Equal(health, enemy.currentHealth);
         game.Run("wait 120");
         Assert.Null(GameObject.Find("Enemy(Clone)"));
     }
