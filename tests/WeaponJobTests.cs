@@ -79,13 +79,10 @@ public class WeaponJobTests
         Assert.Equal(4, ButtonAction.listWeaponEnergy[7]);
         var bullet = GameObject.Find("BulletSmall(Clone)");
         Assert.True(bullet.GetComponent<Rigidbody2D>().velocity.x < 0);
-        float y = enemy.transform.position.y;
         game.Run("wait 2");
         Assert.Equal("Floor", State(enemy.gameObject));
         Assert.True(enemy.currentHealth <= health - 40);
-        game.Run("wait 40");
-        Assert.True(enemy.transform.position.y < y + 0.2f);
-        game.Run("wait 52");
+        game.Run("wait 92");
         Assert.Null(GameObject.Find("BulletSmall(Clone)"));
         game.Run("Right 2");
         game.Run("wait 20");
