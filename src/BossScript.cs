@@ -82,7 +82,7 @@ public class BossScript : MonoBehaviour
 		float x = MapValue(currentHealth, 0, maxHealth, minXValue, maxXvalue);
 
 		// Update the bar
-		StartCoroutine(CoolShowHP((float)healthTransform.localPosition.x, x));
+		StartCoroutine(CoolShowHP(healthTransform.localPosition.x, x));
     }
 	
 	/// <summary>
@@ -168,7 +168,7 @@ public class BossScript : MonoBehaviour
             // none of the listed states.
             if (bossState.IsName("bossfire") && !playerStateInfo.IsName("Floor") && !playerStateInfo.IsName("PlayerDie") && !playerStateInfo.IsName("GetUp") && !playerStateInfo.IsName("power") && !playerStateInfo.IsName("thunder") && !playerStateInfo.IsName("FireKick"))
             {
-                GameObject fireOB = (GameObject)Instantiate(bossFireOb, col.transform.position, transform.rotation) as GameObject;
+                GameObject fireOB = (GameObject)Instantiate(bossFireOb, col.transform.position, transform.rotation);
                 // Raised 1.5 units above the player's pivot and mirrored to match the boss's
                 // facing.
                 fireOB.transform.position = new Vector3(fireOB.transform.position.x, fireOB.transform.position.y + 1.5f, fireOB.transform.position.z);
@@ -556,7 +556,7 @@ public class BossScript : MonoBehaviour
             positionX.x += 0.3f;
         }
         positionX.z = -3;
-        GameObject plashGO = (GameObject)Instantiate(firePlashOb, positionX, transform.rotation) as GameObject;
+        GameObject plashGO = (GameObject)Instantiate(firePlashOb, positionX, transform.rotation);
         // Force is scaled from the boss's world x plus 200, so the throw strength depends on where
         // the boss stands, not only on plashSpeed.
         plashGO.transform.LookAt(positionX);

@@ -76,7 +76,7 @@ public class LineScript : MonoBehaviour {
                 // 0,0,1,1,…,5,5, and each pair shares one spot.
                 if(count<12)
                 {
-                    BoxCollider2D collider_box=this.gameObject.AddComponent<BoxCollider2D>() as BoxCollider2D;
+                    BoxCollider2D collider_box=this.gameObject.AddComponent<BoxCollider2D>();
                     collider_box.offset=new Vector2(count/2,0);
                     collider_box.size=new Vector2(1,1);
                     collider_box.isTrigger =true;

@@ -597,10 +597,10 @@ public class PlayerAction : MonoBehaviour {
     {
         for (int i = 0; i < 5; i++)
         {
-            var x = Random.Range((float)pos.x - 0.8f, (float)pos.x + 2.8f);
+            var x = Random.Range(pos.x - 0.8f, pos.x + 2.8f);
             // Random.Range with min above max still returns a value between the two, so y falls
             // between pos.y+0.2 and pos.y+0.5.
-            var y = Random.Range((float)pos.y + 0.5f, (float)pos.y + 0.2f);
+            var y = Random.Range(pos.y + 0.5f, pos.y + 0.2f);
             var z = Random.Range(0.1f, 1.2f);
             var clone = (GameObject)Instantiate(bloodDie, new Vector3(x, y, pos.z), transform.localRotation);
             clone.transform.localScale = new Vector3(clone.transform.localScale.x * z, clone.transform.localScale.y * z, clone.transform.localScale.z);

@@ -101,7 +101,7 @@ public class WeaponAction : MonoBehaviour
 
     void InstanceBloodSword(Vector3 pos, bool isBack)
     {
-        GameObject bs = ((GameObject)Instantiate(bloodSword, pos, transform.localRotation));
+        GameObject bs = (GameObject)Instantiate(bloodSword, pos, transform.localRotation);
         if (isBack)
         {
             bs.transform.localScale = new Vector3(-bs.transform.localScale.x, bs.transform.localScale.y, bs.transform.localScale.z);
