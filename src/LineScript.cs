@@ -63,12 +63,9 @@ public class LineScript : MonoBehaviour {
 
                 float x =  Mathf.Lerp(0, dist, counter);
 
-                Vector3 dis = origin;
-                Vector3 dir = destination;
-
                 // pointA lies x units from origin toward destination. For example, with dist 15
                 // and counter 0.5, it is 7.5 units along.
-                Vector3 pointA =  ( x * Vector3.Normalize(dir - dis) ) + dis;
+                Vector3 pointA =  ( x * Vector3.Normalize(destination - origin) ) + origin;
 
                 line.SetPosition (1, pointA);//設定線條的第二個點
 
