@@ -546,30 +546,30 @@ public class BossScript : MonoBehaviour
 
     void createFirePlash()
     {
-        Vector3 positionX = transform.position;
+        Vector3 plashPosition = transform.position;
         if (player.transform.localScale.x < 0)
         {
-            positionX.x -= 0.3f;
+            plashPosition.x -= 0.3f;
         }
         else
         {
-            positionX.x += 0.3f;
+            plashPosition.x += 0.3f;
         }
-        positionX.z = -3;
-        GameObject plashGO = (GameObject)Instantiate(firePlashOb, positionX, transform.rotation);
+        plashPosition.z = -3;
+        GameObject plashGO = (GameObject)Instantiate(firePlashOb, plashPosition, transform.rotation);
         // Force is scaled from the boss's world x plus 200, so the throw strength depends on where
         // the boss stands, not only on plashSpeed.
-        plashGO.transform.LookAt(positionX);
+        plashGO.transform.LookAt(plashPosition);
 
         GetComponent<AudioSource>().PlayOneShot(plashSound);
 
         if (transform.localScale.x < 0)
         {
-            plashGO.GetComponent<Rigidbody2D>().AddForce(new Vector2((positionX.x + 200) * plashSpeed, positionX.y * plashSpeed));
+            plashGO.GetComponent<Rigidbody2D>().AddForce(new Vector2((plashPosition.x + 200) * plashSpeed, plashPosition.y * plashSpeed));
         }
         else
         {
-            plashGO.GetComponent<Rigidbody2D>().AddForce(new Vector2((-(positionX.x + 200)) * plashSpeed, positionX.y * plashSpeed));
+            plashGO.GetComponent<Rigidbody2D>().AddForce(new Vector2((-(plashPosition.x + 200)) * plashSpeed, plashPosition.y * plashSpeed));
             plashGO.transform.localScale = new Vector3(-plashGO.transform.localScale.x, plashGO.transform.localScale.y, plashGO.transform.localScale.z);
         }
     }

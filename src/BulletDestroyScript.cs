@@ -47,20 +47,20 @@ public class BulletDestroyScript : MonoBehaviour
                 count++;
                 if (count <= 2)
                 {
-                    BoxCollider2D circle = gameObject.AddComponent<BoxCollider2D>();
+                    BoxCollider2D box = gameObject.AddComponent<BoxCollider2D>();
                     if (count == 1)
                     {
                         // Integer division: (1+1)/2 = 1 for the first box and -2/2 = -1 for the
                         // second, giving one box each side.
-                        circle.offset = new Vector2((count + 1) / 2, 0f);
+                        box.offset = new Vector2((count + 1) / 2, 0f);
                     }
                     else
                     {
-                        circle.offset = new Vector2(-count / 2, 0f);
+                        box.offset = new Vector2(-count / 2, 0f);
                     }
-                    circle.size = new Vector2(1f, 1f);
-                    circle.isTrigger = true;
-                    Destroy(circle, 2f);
+                    box.size = new Vector2(1f, 1f);
+                    box.isTrigger = true;
+                    Destroy(box, 2f);
                 }
 
             }

@@ -201,11 +201,11 @@ public class EnemyControl : MonoBehaviour
 		/// </summary>
 		void InstanceHitCombo (AnimatorStateInfo stateInfo, GameObject col)
 		{
-				Animator colAni = col.GetComponent<Animator> ();
-				AnimatorStateInfo ksInfo2 = colAni.GetCurrentAnimatorStateInfo (0);
+				Animator playerAnimator = col.GetComponent<Animator> ();
+				AnimatorStateInfo playerStateInfo = playerAnimator.GetCurrentAnimatorStateInfo (0);
 				// No damage is dealt while either side is dead, the player is already floored, or
 				// this enemy is getting up.
-				if (!ksInfo2.IsName ("PlayerDie") && !ksInfo2.IsName ("Floor")
+				if (!playerStateInfo.IsName ("PlayerDie") && !playerStateInfo.IsName ("Floor")
 						&& !stateInfo.IsName ("PlayerDie") && !stateInfo.IsName ("GetUp")) {
 						if (stateInfo.IsName ("hit1") || stateInfo.IsName ("hit6")
 								|| stateInfo.IsName ("kick2") || stateInfo.IsName ("kick5") || stateInfo.IsName ("kick6")
@@ -462,10 +462,10 @@ public class EnemyControl : MonoBehaviour
 								InstanceBloodHight (transform, 0.3f, 0.3f);
 						}						
 				} else if (isRun) {
-						AnimatorStateInfo ksInfo = _animator.GetCurrentAnimatorStateInfo (0);
+						AnimatorStateInfo currentState = _animator.GetCurrentAnimatorStateInfo (0);
 						// Running only starts from Idle, so an attack or hit animation is never
 						// cut short by the chase.
-						if (ksInfo.IsName ("Idle")) {
+						if (currentState.IsName ("Idle")) {
 								if (!isBack) {
 										normalizedHorizontalSpeed = -1f;
 								} else {
@@ -477,8 +477,8 @@ public class EnemyControl : MonoBehaviour
 						}
 				} else {
 						normalizedHorizontalSpeed = 0;
-						AnimatorStateInfo ksInfo = _animator.GetCurrentAnimatorStateInfo (0);
-						if (ksInfo.IsName ("Idle") || ksInfo.IsName ("Run")) {
+						AnimatorStateInfo currentState = _animator.GetCurrentAnimatorStateInfo (0);
+						if (currentState.IsName ("Idle") || currentState.IsName ("Run")) {
 								if (_controller.isGrounded) {										
 										_animator.Play (Animator.StringToHash ("Idle"));
 								}
@@ -519,8 +519,8 @@ public class EnemyControl : MonoBehaviour
 								// Gives 1..8, one per case in EnemyCombo; sword users redraw 1..3
 								// below.
 								int ranCombo = Random.Range (1, 9);								
-								AnimatorStateInfo ksInfo = _animator.GetCurrentAnimatorStateInfo (0);
-								if (!ksInfo.IsName ("PlayerDie")) {
+								AnimatorStateInfo currentState = _animator.GetCurrentAnimatorStateInfo (0);
+								if (!currentState.IsName ("PlayerDie")) {
 										if (Time.time >= timeToHit) {
 												timeToHit = Time.time + 1 / hitRate;
 												if (Time.time >= timetoSpawEffect) {
@@ -599,10 +599,10 @@ public class EnemyControl : MonoBehaviour
 				// isInstanceGold guards the payout so gold and the kill count are added to
 				// ButtonAction only once per enemy.
 				if (!isInstanceGold) {					
-						GameObject gObj = (GameObject)Instantiate (gold, transform.position, transform.localRotation);
-						GameObject fa = (GameObject)Instantiate (fairyDust, transform.position, transform.localRotation);
-						Destroy (gObj, 1.5f);	
-						Destroy (fa, 1.5f);			
+						GameObject goldClone = (GameObject)Instantiate (gold, transform.position, transform.localRotation);
+						GameObject fairyDustClone = (GameObject)Instantiate (fairyDust, transform.position, transform.localRotation);
+						Destroy (goldClone, 1.5f);	
+						Destroy (fairyDustClone, 1.5f);			
 						isInstanceGold = true;
 						ButtonAction.goldTotal += goldCount;
 						ButtonAction.enemyTotal += 1;

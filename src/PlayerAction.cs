@@ -649,9 +649,9 @@ public class PlayerAction : MonoBehaviour {
         }
         else if (col.name.IndexOf("Bullet") >= 0 && ButtonAction.weaponIndex != 13 && ButtonAction.weaponIndex != 14)
         {
-            var animator1 = col.gameObject.GetComponent<Animator>();
-            AnimatorStateInfo stateInfo1 = animator1.GetCurrentAnimatorStateInfo(0);
-            if (stateInfo1.IsName("explore"))
+            var bulletAnimator = col.gameObject.GetComponent<Animator>();
+            AnimatorStateInfo bulletStateInfo = bulletAnimator.GetCurrentAnimatorStateInfo(0);
+            if (bulletStateInfo.IsName("explore"))
             {
                 isFloor = true;
                 countBomb++;

@@ -101,12 +101,12 @@ public class WeaponAction : MonoBehaviour
 
     void InstanceBloodSword(Vector3 pos, bool isBack)
     {
-        GameObject bs = (GameObject)Instantiate(bloodSword, pos, transform.localRotation);
+        GameObject blood = (GameObject)Instantiate(bloodSword, pos, transform.localRotation);
         if (isBack)
         {
-            bs.transform.localScale = new Vector3(-bs.transform.localScale.x, bs.transform.localScale.y, bs.transform.localScale.z);
+            blood.transform.localScale = new Vector3(-blood.transform.localScale.x, blood.transform.localScale.y, blood.transform.localScale.z);
         }
-        Destroy(bs, 0.3f);
+        Destroy(blood, 0.3f);
     }
 
   
