@@ -315,8 +315,8 @@ public class BossScript : MonoBehaviour
 
     /// <summary>
     /// Runs only while standing; Range(1, 100) gives 1..99. The checks run in order, so 60 counts
-    /// as %12 and 90 as %15; no value reaches %20 because all multiples of 20 below 100 are caught
-    /// by %12, %15 or %6.
+    /// as %12 and 90 as %15; of the multiples of 20, only 60 is caught first, so 20, 40 and 80
+    /// roll the fire breath.
     /// </summary>
     private void ActionSkill()
     {
